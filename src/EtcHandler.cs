@@ -11,7 +11,7 @@ namespace GarreMex.SMS;
 /// Settings live in an "etc" folder beside the executable's folder; a missing settings file is
 /// written out from the given default so it can be edited.
 /// </summary>
-public static class EtcHandler<T> where T : struct
+public static class EtcHandler<T>
 {
 
 	public static T LoadOrCreate( string? fileName = null, T config = default ) {

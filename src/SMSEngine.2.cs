@@ -19,7 +19,7 @@ public enum SmsStatus
 
 public delegate void SmsStatusCallback( SmsStatusInfo statusInfo );
 
-public class SmsEngine
+public partial class SmsEngine
 	{
 	public static string HandlerPrefix { get; } = "/sms/";
 
@@ -59,9 +59,9 @@ public class SmsEngine
 		}
 
 	public void SendMessage( SmsInfo sms, string rootUrl, SmsProviderGateway? gateway = null ) {
-		// Without an explicit gateway, the first loaded one is used; with none loaded, the message
+		// Without an explicit gateway, the first active one is used; with none active, the message
 		// is dropped with a log line.
-		gateway ??= Gateways.FirstOrDefault();
+		gateway ??= ActiveGateways.FirstOrDefault();
 		if( gateway == null ) {
 			Debug.WriteLine( "ERROR: no SMS gateway found" );
 			return;

@@ -6,7 +6,7 @@ namespace GarreMex.SMS;
 /// <summary>
 /// Each provider gateway is found by Name, which must match the last segment of its callback path.
 /// </summary>
-public abstract class SmsProviderGateway
+public abstract partial class SmsProviderGateway
 {
 	protected SmsStatusCallback? Callback { get; private set; }
 
@@ -17,7 +17,8 @@ public abstract class SmsProviderGateway
 	public abstract HttpResponse HandleCallback( HttpRequest request );
 
 	/// <summary>
-	/// The engine calls this once per gateway after loading; Callback is null until then.
+	/// The engine calls this once per gateway after loading; Callback is null until then. It
+	/// replaces any earlier callback; only one callback is held per gateway.
 	/// </summary>
 	internal void RegisterCallback( SmsStatusCallback callback ) {
 		Callback = callback;
