@@ -38,17 +38,16 @@ public partial class SmsEngine
 	/// fails to load is logged and skipped without stopping the rest.
 	/// </summary>
 	private SmsProviderGateway[] LoadPlugIns() {
-		var exeDir = typeof( SmsEngine ).Assembly;
-		var folder = Path.GetDirectoryName( exeDir.Location )!;
-		var wildcard = $"SmsProvider.*.dll";
+		var assembly = typeof( SmsEngine ).Assembly;
+		var folder = Path.GetDirectoryName( assembly.Location )!;
+		var wildcard = "SmsProvider.*.dll";
 		var files    = Directory.GetFiles( folder, wildcard );
 		Debug.WriteLine( $"load SMS plugins [{files.Length}] from {folder} {wildcard}" );
 
 		return files
 			.SelectMany( path => {
 				try {
-					var plugins = PluginFactory.CreateAllFromAssembly<SmsProviderGateway>( path );
-					return plugins;
+					return PluginFactory.CreateAllFromAssembly<SmsProviderGateway>( path );
 					}
 				catch( Exception e ) {
 					Debug.WriteLine( $"ERROR: failed loading SMS plugin {path}: {e}" );
