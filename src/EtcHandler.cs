@@ -15,7 +15,7 @@ public static class EtcHandler<T>
 {
 
 	public static T LoadOrCreate( string? fileName = null, T config = default ) {
-		var converter = new StringEnumConverter() {  };
+		var converter = new StringEnumConverter();
 		var exedir = Tools.ExeDirectory;
 		var etc = Path.GetFullPath( Path.Combine( exedir, "..", "etc" ) );
 		if( !Directory.Exists( etc ) ) {
