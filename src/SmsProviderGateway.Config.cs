@@ -24,7 +24,7 @@ public abstract class SmsProviderGateway<T> : SmsProviderGateway where T : class
 	/// </summary>
 	protected SmsProviderGateway()
 	{
-		// The config file is "<Name>.json" in the etc folder beside the executable's parent
+		// The config file is "<Name>.json" in the etc folder beside the executable's
 		// directory.
 		CurrentConfig = EtcHandler<T>.LoadOrCreate(Name, new T());
 	}
